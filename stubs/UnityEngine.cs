@@ -230,7 +230,6 @@ public static class Engine
             return;
         all.Clear();
         routines.Clear();
-        overlaps.Clear();
         scene = load;
         load = -1;
         scenes[scene]();

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class GameTests
@@ -124,12 +123,14 @@ public class GameTests
         Shows("Enemy1 hp 100 bar 1 at (14, 1)");
         Drop();
         Run("wait 1");
-        Assert.True(Enemy1.transform.position.x < 13 && Enemy1.transform.rotation.y == 0);
+        Assert.True(Enemy1.transform.position.x < 13);
         Assert.True(Enemy1.GetComponent<Animator>().GetBool("hoda"));
         MeetEnemy();
         Shows("hp 60 bar 0.6");
         Run("wait 1");
         Shows("hp 40 bar 0.4");
+        Run("Player OnPointerDown 0", "wait 0.5");
+        Assert.Equal(180, Enemy1.transform.rotation.y);
     }
 
     [Fact]
@@ -195,7 +196,7 @@ public class GameTests
         Player.TakeDamage(40);
         Run("Player OnPointerDown 0");
         Until(() => GameObject.Find("HPpotion") == null, () => Run("wait 0.02"));
-        Shows("hp 100 bar 1");
+        Shows("hp 100 bar 1 [");
     }
 
     [Fact]
