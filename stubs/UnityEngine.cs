@@ -284,10 +284,7 @@ public static class Engine
                     else
                         (t.position, rb.velocity) = (t.position + new Vector3(0, d.y < 0 ? -dy : dy), new Vector2(rb.velocity.x, 0));
                     if (touching.Add((a, b)) && !contacts.Contains((a, b)))
-                    {
                         a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
-                        b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
-                    }
                 }
         }
         contacts = touching;

@@ -153,6 +153,11 @@ public class GameTests
         Shows("FinishPlatform on cont off");
         Fight(0);
         Shows("FinishPlatform off cont on");
+        Game.Start();
+        Drop();
+        Enemy1.transform.position = GameObject.Find("Enemy2").transform.position;
+        Fight(0);
+        Shows("FinishPlatform off cont on");
     }
 
     [Fact]

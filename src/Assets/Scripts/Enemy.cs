@@ -71,12 +71,12 @@ public class Enemy : MonoBehaviour
             player.GetComponentInChildren<Trigger>().cols.Remove(this.gameObject);
             foreach(Transform child in transform.parent)
             {
-                if (child.CompareTag("Enemy"))
+                if (child.CompareTag("Enemy") && child.GetComponent<Enemy>().hp > 0)
                     enemies++;
                 else if (child.CompareTag("FinishPlatform"))
                     fp = child;
             }
-            if (enemies < 2)
+            if (enemies < 1)
             {
                 fp.gameObject.SetActive(false);
                 player.GetComponent<Player>().cont.SetActive(true);
