@@ -38,7 +38,7 @@ public class GameObject : Object
     }
     public T GetComponent<T>() => parts.OfType<T>().FirstOrDefault();
     public T GetComponentInChildren<T>() where T : class => GetComponent<T>()
-        ?? transform.children.Where(c => c.gameObject.activeInHierarchy).Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(f => f != null);
+        ?? transform.children.Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(f => f != null);
     public void SendMessage(string method, object value = null) => parts.OfType<MonoBehaviour>().ToList().ForEach(b => Engine.Call(b, method, value));
     public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name);
     public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
@@ -72,7 +72,7 @@ public class Transform : Component, IEnumerable
         get => up;
         set => (up = value).children.Add(this);
     }
-    public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+    public IEnumerator GetEnumerator() => children.GetEnumerator();
 }
 
 public class MonoBehaviour : Component
