@@ -17,13 +17,13 @@ public class EnemyTrigger : MonoBehaviour
         animator = transform.parent.GetComponent<Animator>();
         player = GameObject.FindGameObjectWithTag("Player");
     }
-    public IEnumerator Example()
+    public IEnumerator Strike()
     {
         yield return new WaitForSeconds(udar.length/animSpeed/2.0f);
         if(attackMode && transform.parent.GetComponent<Enemy>().mozeUdarat)
         {
             player.GetComponent<Player>().TakeDamage(dmg);
-            StartCoroutine(Example2());
+            StartCoroutine(EndStrike());
         }
         else
         {
@@ -31,7 +31,7 @@ public class EnemyTrigger : MonoBehaviour
             udara = false;
         }
     }
-    public IEnumerator Example2()
+    public IEnumerator EndStrike()
     {
         yield return new WaitForSeconds(udar.length/animSpeed/2.0f);
         if(attackMode && transform.parent.GetComponent<Enemy>().mozeUdarat)
@@ -65,7 +65,7 @@ public class EnemyTrigger : MonoBehaviour
         {
             udara = true;
             animator.SetBool("udara", true);
-            StartCoroutine(Example());
+            StartCoroutine(Strike());
         }
     }
 }
