@@ -8,7 +8,7 @@ public class Player : MonoBehaviour
 {
     public int speed = 7;
     private bool skoci = true;
-    private bool desno = true, s;
+    private bool desno = true, released;
 
     public float hp = 100;
     private float starthp;
@@ -16,7 +16,7 @@ public class Player : MonoBehaviour
 
     public bool[] tipke = new bool[5];
 
-    private bool y = true;
+    private bool canHit = true;
 
     private List<GameObject> plats = new List<GameObject>();
     private GameObject panel;
@@ -97,10 +97,10 @@ public class Player : MonoBehaviour
             }
             skoci = false;
         }
-        else if (s)
+        else if (released)
         {
-            s = false;
-            StartCoroutine(Example());
+            released = false;
+            StartCoroutine(EndDrop());
         }
     }
     public void TakeDamage(int dmg)
@@ -125,7 +125,7 @@ public class Player : MonoBehaviour
         }
         else if (x == 3)
         {
-            s = false;
+            released = false;
         }
         else if(x == 4)
         {
@@ -143,7 +143,7 @@ public class Player : MonoBehaviour
         }
         else if (x == 3)
         {
-            s = true;
+            released = true;
         }
         else if(x == 4)
         {
@@ -153,11 +153,11 @@ public class Player : MonoBehaviour
     }
     public void Udarac()
     {
-        if (y)
+        if (canHit)
         {
             udara = true;
             StartCoroutine(Hit());
-            y = false;
+            canHit = false;
             animator.SetBool("hoda", false);
             animator.SetBool("udara", true);
             GetComponent<AudioSource>().PlayOneShot(zamah);
@@ -167,7 +167,7 @@ public class Player : MonoBehaviour
     IEnumerator Hit()
     {
         yield return new WaitForSeconds(.3f);
-        y = true;
+        canHit = true;
         udara = false;
         animator.SetBool("udara", false);
     }
@@ -224,7 +224,7 @@ public class Player : MonoBehaviour
         Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
-    IEnumerator Example()
+    IEnumerator EndDrop()
     {
         yield return new WaitForSeconds(.1f);
         foreach (GameObject pl in plats)
